@@ -54,7 +54,7 @@ namespace GmadConvGUI.Tests
 
             Assert.True(Directory.Exists(Path.Combine(Dir, "One")));
             Assert.Empty(Directory.GetFiles(Dir, "*.gma"));
-            Assert.Equal(new[] { "bad.gma", "one.gma", "two.gma" }, Array.ConvertAll(Directory.GetFiles(Destination), Path.GetFileName).OrderBy(Name => Name));
+            Assert.Equal(new[] { "bad.gma", "one.gma", "two.gma" }, Directory.GetFiles(Destination).Select(Path.GetFileName).OrderBy(Name => Name));
         }
 
         [Fact]
