@@ -88,7 +88,9 @@ namespace GmadConvGUI
 
         private void Load(string Filename, string SaveDir)
         {
-            FileStream Input = new FileStream(Filename, FileMode.Open);
+            // Closed on leaving Load, also when it throws, so a rejected archive can still be
+            // deleted or moved.
+            using FileStream Input = new FileStream(Filename, FileMode.Open);
 
             BinaryReader Reader = new BinaryReader(Input);
 
@@ -157,6 +159,12 @@ namespace GmadConvGUI
                 // The size is read as UInt32 and cast to int for ReadBytes.
                 Byte[] FileData = Reader.ReadBytes((int)CurrentFile.Size);
 
+                // ReadBytes returns fewer bytes when the archive ends before the entry does.
+                if (FileData.Length != CurrentFile.Size)
+                {
+                    throw new System.Exception("Addon file is cut short");
+                }
+
                 string OutPath = CombineInside(SaveDir, CurrentFile.Name);
 
                 string FileDir2 = Path.GetDirectoryName(OutPath);
@@ -210,6 +218,7 @@ namespace GmadConvGUI
         }
 
         string[] PreviouslyDoneFiles;
+        List<string> FailedFiles = new List<string>();
 
         private void ConvertDirectory(string Dir)
         {
@@ -236,11 +245,12 @@ namespace GmadConvGUI
                 catch (Exception ex)
                 {
                     txtOut.Text = txtOut.Text + "Error extracting " + File + ". " + ex.Message + "\r\n";
+                    FailedFiles.Add(File);
                 }
             }
 
-            // This holds every matched file, whether or not its extraction succeeded, and the
-            // delete/move step in Load acts on all of them.
+            // This holds every matched file, whether or not its extraction succeeded. The move step
+            // in Load acts on all of them, the delete step only on those not in FailedFiles.
             PreviouslyDoneFiles = Files;
         }
 
@@ -270,7 +280,7 @@ namespace GmadConvGUI
                             // is treated as a destination folder, and only if that folder exists.
                             if (Program.Args[1].ToLower() == "-delete_gma")
                             {
-                                foreach (String File in PreviouslyDoneFiles)
+                                foreach (String File in PreviouslyDoneFiles.Except(FailedFiles))
                                 {
                                     txtOut.Text = txtOut.Text + "Deleting " + Path.GetFileName(File) + "\r\n";
 
@@ -287,8 +297,16 @@ namespace GmadConvGUI
                                     {
                                         txtOut.Text = txtOut.Text + "Moving " + Path.GetFileName(File) + "\r\n";
 
-                                        // Each file keeps its own name in the destination folder.
-                                        System.IO.File.Move(File, Program.Args[1] + "\\" + Path.GetFileName(File));
+                                        // Each file keeps its own name in the destination folder. One that
+                                        // cannot be moved, as when that name is taken, is logged and stays.
+                                        try
+                                        {
+                                            System.IO.File.Move(File, Program.Args[1] + "\\" + Path.GetFileName(File));
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            txtOut.Text = txtOut.Text + "Error moving " + File + ". " + ex.Message + "\r\n";
+                                        }
                                     }
                                 }
                             }

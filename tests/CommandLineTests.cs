@@ -30,7 +30,7 @@ namespace GmadConvGUI.Tests
         }
 
         [Fact]
-        public void ConvertsTheFolderThenDeletesEveryArchive()
+        public void ConvertsTheFolderThenDeletesEveryArchiveItExtracted()
         {
             string Dir = FolderWithArchives();
 
@@ -41,7 +41,7 @@ namespace GmadConvGUI.Tests
             Assert.Contains("Error extracting " + Path.Combine(Dir, "bad.gma") + ". This is not an addon gma file", Log);
             Assert.Equal("1", File.ReadAllText(Path.Combine(Dir, "One", "lua", "one.lua")));
             Assert.Equal("2", File.ReadAllText(Path.Combine(Dir, "Two", "two.txt")));
-            Assert.Empty(Directory.GetFiles(Dir, "*.gma"));
+            Assert.Equal(new[] { Path.Combine(Dir, "bad.gma") }, Directory.GetFiles(Dir, "*.gma"));
         }
 
         [Fact]
@@ -49,12 +49,16 @@ namespace GmadConvGUI.Tests
         {
             string Dir = FolderWithArchives();
             string Destination = Gma.NewFolder();
+            File.WriteAllText(Path.Combine(Destination, "two.gma"), "From an earlier run");
 
-            LoadWith(Dir, Destination);
+            string Log = LoadWith(Dir, Destination);
 
             Assert.True(Directory.Exists(Path.Combine(Dir, "One")));
-            Assert.Empty(Directory.GetFiles(Dir, "*.gma"));
+            Assert.Equal(new[] { Path.Combine(Dir, "two.gma") }, Directory.GetFiles(Dir, "*.gma"));
             Assert.Equal(new[] { "bad.gma", "one.gma", "two.gma" }, Directory.GetFiles(Destination).Select(Path.GetFileName).OrderBy(Name => Name));
+            Assert.Equal("From an earlier run", File.ReadAllText(Path.Combine(Destination, "two.gma")));
+            Assert.Contains("Error moving " + Path.Combine(Dir, "two.gma"), Log);
+            Assert.Contains("Closing press escape to cancel", Log);
         }
 
         [Fact]

@@ -24,17 +24,29 @@ namespace GmadConvGUI.Tests
         }
 
         [Fact]
-        public void RejectsWhatIsNotAnAddonOrHasNoEntriesOrLeadsOutside()
+        public void RejectsWhatIsNotAnAddonIsEmptyCutShortOrLeadsOutsideAndClosesIt()
         {
             string Dir = Gma.NewFolder();
             File.WriteAllText(Path.Combine(Dir, "not.gma"), "This is plain text, not an addon");
             Gma.Write(Path.Combine(Dir, "empty.gma"), "Empty");
             Gma.Write(Path.Combine(Dir, "evil.gma"), "Evil", "../../evil.txt", "x");
+            Gma.Write(Path.Combine(Dir, "cut.gma"), "Cut", "a.txt", "aaaa");
+            using (FileStream Cut = File.OpenWrite(Path.Combine(Dir, "cut.gma")))
+            {
+                Cut.SetLength(Cut.Length - 1);
+            }
 
             Assert.Equal("This is not an addon gma file", Assert.Throws<Exception>(() => new GmadFile(Path.Combine(Dir, "not.gma"))).Message);
             Assert.Equal("Addon file is empty", Assert.Throws<Exception>(() => new GmadFile(Path.Combine(Dir, "empty.gma"))).Message);
             Assert.Contains("outside the output folder", Assert.Throws<Exception>(() => new GmadFile(Path.Combine(Dir, "evil.gma"))).Message);
             Assert.False(File.Exists(Path.Combine(Dir, "..", "evil.txt")));
+            Assert.Equal("Addon file is cut short", Assert.Throws<Exception>(() => new GmadFile(Path.Combine(Dir, "cut.gma"))).Message);
+
+            // No rejected archive is left open, so each can be deleted or moved at once.
+            foreach (string Archive in Directory.GetFiles(Dir, "*.gma"))
+            {
+                File.Open(Archive, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            }
         }
 
         [Fact]
