@@ -346,7 +346,7 @@ namespace GmadConvGUI
 
             // GetKeyboardState sets the high bit (0x80) while a key is down. The low bit is the
             // toggle state, so both 0x80 and 0x81 count as Escape being held.
-            if (keys[0x1B] == 0x81 || keys[0x1B] == 0x80)
+            if (keys[(int)Keys.Escape] == 0x81 || keys[(int)Keys.Escape] == 0x80)
             {
                 txtOut.Text = txtOut.Text + "Countdown cancelled";
                 SafeCloser.Enabled = false;
