@@ -167,11 +167,11 @@ namespace GmadConvGUI
 
                 string OutPath = CombineInside(SaveDir, CurrentFile.Name);
 
-                string FileDir2 = Path.GetDirectoryName(OutPath);
+                string OutFileDir = Path.GetDirectoryName(OutPath);
 
-                if (!Directory.Exists(FileDir2))
+                if (!Directory.Exists(OutFileDir))
                 {
-                    Directory.CreateDirectory(FileDir2);
+                    Directory.CreateDirectory(OutFileDir);
                 }
 
                 FileStream Output = new FileStream(OutPath, FileMode.Create);
@@ -375,14 +375,14 @@ namespace GmadConvGUI
         {
             if (keyStates == null)
             {
-                throw new ArgumentNullException("keyState");
+                throw new ArgumentNullException("keyStates");
             }
 
             // The native call writes 256 bytes, one per virtual key, so the buffer must be exactly
             // that size.
             if (keyStates.Length != 256)
             {
-                throw new ArgumentException("The buffer must be 256 bytes long.", "keyState");
+                throw new ArgumentException("The buffer must be 256 bytes long.", "keyStates");
             }
 
             return NativeGetKeyboardState(keyStates);
