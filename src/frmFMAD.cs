@@ -206,7 +206,7 @@ namespace GmadConvGUI
             {
                 try
                 {
-                    GmadFile FileConv = new GmadFile(OFD.FileName);
+                    new GmadFile(OFD.FileName);
 
                     txtOut.Text = txtOut.Text + "File extraction was successful\r\n";
                 }
