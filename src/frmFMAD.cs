@@ -11,7 +11,8 @@ namespace GmadConvGUI
 {
     /// <summary>
     /// Reads an addon archive and extracts every entry to disk in a single pass during
-    /// construction. It throws if the header check fails or if the table lists no files.
+    /// construction. It throws if the header check fails, if the table lists no files, or if an
+    /// entry is cut short or leads outside the output folder.
     /// </summary>
     class GmadFile
     {
